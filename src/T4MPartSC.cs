@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no fields or logic; adding it only puts this type on the object.
+/// </summary>
+public class T4MPartSC : MonoBehaviour {
+}

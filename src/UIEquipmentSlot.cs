@@ -1,0 +1,25 @@
+using UnityEngine;
+
+/// <summary>
+/// Example script showing how a piece of equipment can be dragged into a UI slot.
+/// </summary>
+
+[AddComponentMenu("NGUI/Examples/UI Equipment Slot")]
+public class UIEquipmentSlot : UIItemSlot
+{
+	public InvEquipment equipment;
+	public InvBaseItem.Slot slot;
+
+	protected override InvGameItem observedItem
+	{
+		get { return (equipment != null) ? equipment.GetItem(slot) : null; }
+	}
+
+	/// <summary>
+	/// Without equipment, the item comes back unchanged and nothing is stored.
+	/// </summary>
+	protected override InvGameItem Replace (InvGameItem item)
+	{
+		return (equipment != null) ? equipment.Replace(slot, item) : item;
+	}
+}
