@@ -336,7 +336,8 @@ public class FinalBossAI : MonoBehaviour
         // Waits for the death animation before declaring the win and exploding; the object is
         // destroyed only when the explosion calls back.
         yield return new WaitForSeconds(7.0f);
-        ((HUDManager)GameObject.FindObjectOfType(typeof(HUDManager))).GameWon();
+        HUDManager hud = (HUDManager)GameObject.FindObjectOfType(typeof(HUDManager));
+        if (hud) hud.GameWon();
 
         m_explosion.CreateExplosion(delegate()
         {

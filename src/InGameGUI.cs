@@ -83,7 +83,7 @@ public class InGameGUI : MonoBehaviour
 		{
 			// Pausing is only allowed while a game is running, so Escape does nothing on the title
 			// menu.
-			if(gamelogic.status != Gamelogic.enumGamelogicStatus.False)
+			if(gamelogic.status != Gamelogic.enumGamelogicStatus.PreGame)
 			{
 				if(!showMenu)
 				{
@@ -202,6 +202,7 @@ public class InGameGUI : MonoBehaviour
 			gamelogic.StartGame(); 
 			
 		}
+		if (GUILayout.Button(new GUIContent(gameMode2Text))) { Application.LoadLevel(1); }
 		if (GUILayout.Button(new GUIContent(backText))){mainMenuState = enumMainMenuState.MainMenu;}
 		GUILayout.FlexibleSpace();
 		GUILayout.EndHorizontal();

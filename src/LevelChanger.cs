@@ -67,6 +67,7 @@ public class LevelChanger : MonoBehaviour
 
         Debug.Log("LevelID" + levelID);
         PlayerPrefs.SetInt("LastLevel", levelID);
+        SavePlayerData();
         
         //Display level passed UI panel
         HUDManager hudManager = (HUDManager)FindObjectOfType(typeof(HUDManager));

@@ -41,7 +41,7 @@ public class PlayerControllerMobile : vp_FPInput
         Player.InputMoveVector.Set.Invoke(movementVector);
 	
 
-        Player.InputMoveVector.Set.Invoke(new Vector2(Input.GetAxisRaw("Horizontal"), Input.GetAxisRaw("Vertical")));
+        if (movementVector == Vector2.zero) Player.InputMoveVector.Set.Invoke(new Vector2(Input.GetAxisRaw("Horizontal"), Input.GetAxisRaw("Vertical")));
       
     }
 

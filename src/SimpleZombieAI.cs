@@ -42,6 +42,7 @@ public class SimpleZombieAI : MonoBehaviour {
 
 	//private references
 	private GameLogicMobile gamelogic;
+	private Gamelogic waveGamelogic;
 	private vp_DamageHandler dHandler;
 	private AIFollow aiFollow;
 
@@ -272,6 +273,11 @@ public class SimpleZombieAI : MonoBehaviour {
 					gamelogic.AddScore(scoreValue);
 					gamelogic.RemoveEnemy();
 				}
+				else if(waveGamelogic)
+				{
+					waveGamelogic.AddScore(scoreValue);
+					waveGamelogic.RemoveEnemyFromWave(gameObject);
+				}
 				else
 				{
 					Debug.LogError("SimpleZombieAI error: ["+transform.name+"] CANT FIND GAMELOGIC!");
@@ -459,12 +465,12 @@ public class SimpleZombieAI : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Kept for callers that pass a Gamelogic; this zombie finds its GameLogicMobile itself when it
-	/// dies.
+	/// Keeps the desktop Gamelogic that spawned this zombie; its death scores there and leaves the
+	/// wave when the scene has no GameLogicMobile.
 	/// </summary>
 	public void SetGamelogic(Gamelogic gl)
 	{
-
+		waveGamelogic = gl;
 	}
 
 	private enumSimpleAIStatus previousStatus;

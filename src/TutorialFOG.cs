@@ -95,12 +95,24 @@ public class TutorialFOG : MonoBehaviour
 	private void AttackStep()
 	{
 		SetGOState(attackT, true);
+
+		if (Input.GetButton("Fire1"))
+		{
+			SetGOState(attackT, false);
+			m_tutorialSteps = TutorialStep.Aim;
+		}
 	}
 
 	// Allows the player to aim.
 	private void AimStep()
 	{
 		SetGOState(aimT, true);
+
+		if (Input.GetButtonDown("Fire2"))
+		{
+			SetGOState(aimT, false);
+			m_tutorialSteps = TutorialStep.WeaponMenu;
+		}
 	}
 
 	// Allows the player to change weapons.

@@ -1,0 +1,25 @@
+// Stand-in for NGUI's inventory example UIItemStorage: a bag of maxItemCount item places.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIItemStorage : MonoBehaviour
+{
+	public int maxItemCount = 8;
+
+	List<InvGameItem> mItems = new List<InvGameItem>();
+
+	public InvGameItem GetItem (int slot)
+	{
+		return (slot >= 0 && slot < mItems.Count) ? mItems[slot] : null;
+	}
+
+	// Returns the item it replaced; outside the bag the item comes back and nothing is kept.
+	public InvGameItem Replace (int slot, InvGameItem item)
+	{
+		if (slot < 0 || slot >= maxItemCount) return item;
+		while (mItems.Count <= slot) mItems.Add(null);
+		InvGameItem prev = mItems[slot];
+		mItems[slot] = item;
+		return prev;
+	}
+}

@@ -1,0 +1,73 @@
+// Stand-in for UFPS's vp_SimpleInventory: three weapon slots, the one in hand, ammo and clips.
+using UnityEngine;
+
+public class vp_SimpleInventory : MonoBehaviour
+{
+    public string[] m_Inventory = new string[3];
+    public int m_CurrentInventorySlot = 0;
+    public int[] m_Ammo = new int[3];
+    public int[] m_Clips = new int[3];
+
+    public string CurrentWeaponName
+    {
+        get
+        {
+            if (m_CurrentInventorySlot < 0 || m_CurrentInventorySlot >= m_Inventory.Length)
+                return null;
+            return m_Inventory[m_CurrentInventorySlot];
+        }
+    }
+
+    int SlotOf(string name)
+    {
+        if (string.IsNullOrEmpty(name))
+            return -1;
+        return System.Array.IndexOf(m_Inventory, name);
+    }
+
+    // A weapon already held is accepted without taking a second slot.
+    public bool AddItem(string name, int amount)
+    {
+        if (string.IsNullOrEmpty(name))
+            return false;
+        if (SlotOf(name) >= 0)
+            return true;
+        for (int i = 0; i < m_Inventory.Length; i++)
+        {
+            if (string.IsNullOrEmpty(m_Inventory[i]))
+            {
+                m_Inventory[i] = name;
+                m_Ammo[i] = 0;
+                m_Clips[i] = 0;
+                return true;
+            }
+        }
+        return false;
+    }
+
+    public bool SetWeaponByName(string name)
+    {
+        int slot = SlotOf(name);
+        if (slot < 0)
+            return false;
+        m_CurrentInventorySlot = slot;
+        return true;
+    }
+
+    public bool AddAmmo(string name, int amount)
+    {
+        int slot = SlotOf(name);
+        if (slot < 0)
+            return false;
+        m_Ammo[slot] += amount;
+        return true;
+    }
+
+    public bool AddClipsToActiveWeapons()
+    {
+        if (string.IsNullOrEmpty(CurrentWeaponName))
+            return false;
+        m_Clips[m_CurrentInventorySlot]++;
+        return true;
+    }
+}

@@ -1,0 +1,126 @@
+// Stand-in for the Unity engine: Time, Input, Screen, Application, PlayerPrefs, Debug, RenderSettings,
+// Physics (no colliders: every ray misses), Gizmos (editor drawing: nothing), attributes and enums.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public static class Time
+    {
+        public static float deltaTime { get; internal set; }
+        public static float time { get; internal set; }
+        public static float fixedTime { get; internal set; }
+        public static float timeSinceLevelLoad { get; internal set; }
+        public static float timeScale = 1f;
+    }
+
+    public static class Input
+    {
+        internal static HashSet<KeyCode> keys = new HashSet<KeyCode>(), keysPressed = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>();
+        internal static HashSet<string> buttons = new HashSet<string>(), buttonsPressed = new HashSet<string>(), buttonsDown = new HashSet<string>();
+        internal static Dictionary<string, float> axes = new Dictionary<string, float>();
+
+        public static bool GetKey(KeyCode key) { return keys.Contains(key); }
+        public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
+        public static bool GetButton(string buttonName) { return buttons.Contains(buttonName); }
+        public static bool GetButtonDown(string buttonName) { return buttonsDown.Contains(buttonName); }
+        public static float GetAxis(string axisName) { float v; return axes.TryGetValue(axisName, out v) ? v : 0f; }
+        public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
+    }
+
+    public static class Screen
+    {
+        public static int width { get { return 1024; } }
+        public static int height { get { return 768; } }
+        public static bool showCursor = true;
+        public static bool lockCursor;
+    }
+
+    public static class Application
+    {
+        public static int loadedLevel { get; internal set; }
+        // The host builds scenes; the request is recorded in Engine.LevelLoads.
+        public static void LoadLevel(int index) { loadedLevel = index; Engine.LevelLoads.Add(index); }
+        public static void OpenURL(string url) { Engine.OpenedURLs.Add(url); }
+    }
+
+    public static class PlayerPrefs
+    {
+        internal static Dictionary<string, object> prefs = new Dictionary<string, object>();
+        static T Get<T>(string key, T defaultValue) { object v; return prefs.TryGetValue(key, out v) && v is T ? (T)v : defaultValue; }
+        public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
+        public static float GetFloat(string key, float defaultValue = 0f) { return Get(key, defaultValue); }
+        public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
+        public static void SetInt(string key, int value) { prefs[key] = value; }
+        public static void SetFloat(string key, float value) { prefs[key] = value; }
+        public static void SetString(string key, string value) { prefs[key] = value; }
+        public static bool HasKey(string key) { return prefs.ContainsKey(key); }
+        public static void DeleteAll() { prefs.Clear(); }
+        public static void Save() { }
+    }
+
+    public static class Debug
+    {
+        static void Write(string level, object message)
+        {
+            string text = message == null ? "Null" : message.ToString();
+            Engine.Log.Add(text);
+            Console.WriteLine(level + text);
+        }
+        public static void Log(object message) { Write("", message); }
+        public static void Log(object message, Object context) { Write("", message); }
+        public static void LogWarning(object message) { Write("Warning: ", message); }
+        public static void LogWarning(object message, Object context) { Write("Warning: ", message); }
+        public static void LogError(object message) { Write("Error: ", message); }
+        public static void LogError(object message, Object context) { Write("Error: ", message); }
+        public static void LogException(Exception exception) { Write("Exception: ", exception); }
+    }
+
+    public static class RenderSettings
+    {
+        public static Color ambientLight = new Color(0.2f, 0.2f, 0.2f, 1f);
+    }
+
+    public struct RaycastHit
+    {
+        public Vector3 point;
+        public float distance;
+    }
+
+    public static class Physics
+    {
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
+        {
+            hitInfo = new RaycastHit();
+            return false;
+        }
+    }
+
+    public static class Gizmos
+    {
+        public static Color color = Color.white;
+        public static void DrawWireSphere(Vector3 center, float radius) { }
+        public static void DrawSphere(Vector3 center, float radius) { }
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class HideInInspector : Attribute { }
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class RangeAttribute : Attribute
+    {
+        public readonly float min, max;
+        public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+    }
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
+
+    public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+
+    public enum KeyCode
+    {
+        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
+        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        UpArrow = 273, DownArrow, RightArrow, LeftArrow, LeftShift = 304, Mouse0 = 323, Mouse1
+    }
+}
