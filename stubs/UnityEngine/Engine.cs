@@ -269,7 +269,7 @@ namespace UnityEngine
                 bool engine = t.Assembly == typeof(Object).Assembly;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!engine && (!f.IsPublic || f.IsInitOnly || f.IsNotSerialized)) continue;
+                    if (!engine && (!f.IsPublic || f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0)) continue;
                     object value;
                     if (CopyValue(f.GetValue(src), f.FieldType, map, engine, out value)) f.SetValue(dst, value);
                 }
