@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class vp_SpeedPickup : vp_Pickup
 {
-    protected vp_Timer.Handle m_Timer = new vp_Timer.Handle();
+    protected static vp_Timer.Handle m_Timer = new vp_Timer.Handle();
 
     protected override void Update()
     {

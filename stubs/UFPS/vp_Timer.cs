@@ -8,9 +8,10 @@ public class vp_Timer
     {
         internal System.Action Callback;
         internal float Due;
+        internal Ticker Owner;
 
-        // True from In until the callback has run or the timer was cancelled.
-        public bool Active { get { return Callback != null; } }
+        // True from In until the callback has run, the timer was cancelled or its scene emptied.
+        public bool Active { get { return Callback != null && Owner != null; } }
 
         public void Cancel()
         {
@@ -49,6 +50,7 @@ public class vp_Timer
             handle = new Handle();
         handle.Callback = callback;
         handle.Due = Time.time + delay;
+        handle.Owner = ticker;
         if (!ticker.Timers.Contains(handle))
             ticker.Timers.Add(handle);
     }
