@@ -50,7 +50,7 @@ public class Grapher2 : MonoBehaviour {
         FunctionDelegate f = functionDelegates[(int)function];
 
         //Parcurgem pozitiile vectorilor si ii de-o valoare maximala
-        for (int i = 0; i < iResolution; i++) {
+        for (int i = 0; i < pPoints.Length; i++) {
             Vector3 vPointPosition = pPoints[i].position;
             // The height in z is the function of x, and green follows it, so higher points turn
             // greener.
