@@ -51,7 +51,7 @@ namespace UnityEngine
             }
             GUI.texts = new List<string>();
             foreach (MonoBehaviour b in Behaviours())
-                if (b.started && Live(b)) { GUI.color = Color.white; Call(b, "OnGUI", null, false); }
+                if (b.started && Live(b) && Find(b.GetType(), "OnGUI") != null) { GUI.color = Color.white; Call(b, "OnGUI", null, false); }
             ScreenText = string.Join("\n", GUI.texts);
 
             foreach (KeyValuePair<Object, float> d in destroys.ToArray())
