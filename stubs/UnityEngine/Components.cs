@@ -47,7 +47,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled = true;
-        public bool isTrigger;
     }
 
     public class CharacterController : Collider { }
@@ -96,7 +95,6 @@ namespace UnityEngine
         }
         public void CrossFade(string animation, float fadeLength) { Play(animation); }
         public void CrossFade(string animation) { Play(animation); }
-        public bool IsPlaying(string name) { return playing == name; }
         public IEnumerator GetEnumerator() { return states.ToArray().GetEnumerator(); }
 
         internal override void OnCloned(Component original)

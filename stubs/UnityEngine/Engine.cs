@@ -240,7 +240,7 @@ namespace UnityEngine
         static GameObject CloneTree(GameObject src, Transform parent, Dictionary<Object, Object> map)
         {
             GameObject go = new GameObject(src.name);
-            go.tag = src.tag; go.layer = src.layer;
+            go.tag = src.tag;
             go.SetActive(src.activeSelf);
             map[src] = go;
             map[src.transform] = go.transform;

@@ -68,7 +68,6 @@ namespace UnityEngine
         public static void BeginHorizontal() { }
         public static void EndHorizontal() { }
         public static void FlexibleSpace() { }
-        public static void Label(string text) { GUI.texts.Add(text); }
         public static bool Button(string text) { return GUI.Button(text); }
         public static bool Button(GUIContent content) { return GUI.Button(content.text); }
         public static bool Button(GUIContent content, GUIStyle style) { return GUI.Button(content.text); }

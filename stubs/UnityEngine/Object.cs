@@ -60,7 +60,6 @@ namespace UnityEngine
         internal bool isPrefab;
         bool m_Active = true;
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name)
@@ -230,7 +229,6 @@ namespace UnityEngine
         {
             return StartCoroutine((IEnumerator)Engine.Call(this, methodName, null, false));
         }
-        public void StopAllCoroutines() { Engine.coroutines.RemoveAll(c => c.owner == this); }
     }
 
     public class YieldInstruction { }
