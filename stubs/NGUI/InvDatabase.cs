@@ -4,7 +4,6 @@ using UnityEngine;
 
 public class InvDatabase : MonoBehaviour
 {
-	public int databaseID = 0;
 	public List<InvBaseItem> items = new List<InvBaseItem>();
 
 	// Looked up on each read, so destroyed databases never linger.

@@ -3,7 +3,6 @@ public class vp_Activity
 {
     public bool Active;
     public System.Action OnStart;
-    public System.Action OnStop;
 
     public bool TryStart()
     {
@@ -31,7 +30,5 @@ public class vp_Activity
     public void Stop()
     {
         Active = false;
-        if (OnStop != null)
-            OnStop();
     }
 }

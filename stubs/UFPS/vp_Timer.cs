@@ -10,13 +10,8 @@ public class vp_Timer
         internal float Due;
         internal Ticker Owner;
 
-        // True from In until the callback has run, the timer was cancelled or its scene emptied.
+        // True from In until the callback has run or its scene was emptied.
         public bool Active { get { return Callback != null && Owner != null; } }
-
-        public void Cancel()
-        {
-            Callback = null;
-        }
     }
 
     // The hidden scene object whose Update runs the timers. Emptying the scene drops it and its
