@@ -130,10 +130,9 @@ public static class Program
             Frame();
             if (gamelogic.currentWaveID == 1 && !gamelogic.currentWave.IsActive()) return 0;
             if (Time.time < nextShot) continue;
-            // A shot at a live zombie that has woken (one still asleep would not die of it).
+            // A shot at a live zombie.
             foreach (SimpleZombieAI z in Object.FindObjectsOfType<SimpleZombieAI>())
             {
-                if (z.status == SimpleZombieAI.enumSimpleAIStatus.None) continue;
                 if (z.GetComponent<vp_DamageHandler>().m_CurrentHealth <= 0) continue;
                 z.SendMessage("Damage", 1f);
                 nextShot = Time.time + 0.5f;

@@ -56,6 +56,12 @@ public class Gamelogic : MonoBehaviour
             Victory();
         }
 
+        // The player's death ends the game, once.
+        if (player && status != enumGamelogicStatus.GameOver && player.GetComponent<vp_FPPlayerEventHandler>().Dead.Active)
+        {
+            GameOver();
+        }
+
         // Check if time for next state
         if (nextStateTimer > Time.fixedTime) { return; }
 

@@ -68,6 +68,13 @@ public class HUDManager : MonoBehaviour
             PauseGame();
         }
 
+        // The player's death shows the game-over panel, once. The player may come after Start.
+        if (playerInput == null) playerInput = FindPlayerInput();
+        if (playerInput && playerInput.Player.Dead.Active && !gameOverScreen.activeSelf)
+        {
+            GameOver();
+        }
+
         // Needs at least two labels, one for the score and one for kills against the target.
         if (levelStats && statsLabel.Length >= 2)
         {

@@ -39,9 +39,9 @@ public class PeriodicalDamage : MonoBehaviour
     {
         CheckPlayerDamageComponent(entity);
 
-        // Only colliders with a damage handler change the state; other objects pass through
+        // Only the player's damage handler leaving changes the state; other objects pass through
         // without effect.
-        if (m_playerDamageHandler)
+        if (m_playerDamageHandler && entity.GetComponent<vp_PlayerDamageHandler>() == m_playerDamageHandler)
         {
             isPlayerInside = false;
             m_playerDamageHandler = null;

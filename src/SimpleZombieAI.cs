@@ -142,11 +142,12 @@ public class SimpleZombieAI : MonoBehaviour {
 			currentAnim = null;
 		}
 
-		// A zombie in None at zero health never dies here; SetDeadFromInactive covers that case.
+		// A zombie in None at zero health dies through SetDeadFromInactive.
 		if(dHandler.m_CurrentHealth<=0 && status!=enumSimpleAIStatus.Dying && status!=enumSimpleAIStatus.None)
 		{
 			status = enumSimpleAIStatus.Dying;
 		}
+		if(dHandler.m_CurrentHealth<=0 && status==enumSimpleAIStatus.None) SetDeadFromInactive();
 
 		switch(status)
 		{

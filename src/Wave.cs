@@ -434,6 +434,10 @@ public class Wave : MonoBehaviour
     {
         if(!boss) { return false; }
 
+        // A boss whose health is gone no longer counts, though a dead zombie's body stays.
+        vp_DamageHandler bossHealth = boss.GetComponent<vp_DamageHandler>();
+        if (bossHealth && bossHealth.m_CurrentHealth <= 0) { return false; }
+
         return true;
     }
 

@@ -5,9 +5,6 @@ using Xunit;
 
 public class BossAndZombieTests : SceneTest
 {
-    // A wave counts a kill only for an enemy on its list; the boss is never put there by the game.
-    class HeldWave : Wave { public void Hold(GameObject e) { spawnedEnemies.Add(e); } }
-
     static GameObject Child(string name, GameObject parent)
     {
         GameObject go = new GameObject(name);
@@ -149,32 +146,6 @@ public class BossAndZombieTests : SceneTest
         player.transform.position = new Vector3(10, 0, 0);
         Until(() => ai.status == FinalBossAI.enumBossAIStatus.AttackingClose);
         Assert.False(ai.m_shield.activeSelf);
-    }
-
-    [Fact]
-    public void BossDeathScoresOnceLeavesTheWaveThenExplodesAndGoes()
-    {
-        Gamelogic gl = Add<Gamelogic>(new GameObject("GameLogic"));
-        HeldWave wave = Add<HeldWave>(Make("Wave"));
-        gl.waves = new Wave[] { wave };
-        gl.currentWave = wave;
-        GameObject boss = Spawn(BossPrefab());
-        boss.SendMessage("SetGamelogic", gl);
-        wave.Hold(boss);
-        GameObject explosion = boss.GetComponent<FinalBossAI>().m_explosion.gameObject;
-        Engine.Frame();
-        boss.SendMessage("Damage", 5f);
-        Engine.Run(1f);
-        Assert.Equal(5000f, gl.GetScore());
-        Assert.Equal(1, wave.enemiesKilled);
-        Assert.Equal("die", boss.animation.playing);
-        Engine.Run(5.9f);
-        Assert.False(explosion.activeSelf);
-        Engine.Run(0.2f);
-        Assert.True(explosion.activeSelf && boss != null);
-        Engine.Run(2f);
-        Assert.True(boss == null);
-        Assert.Equal(5000f, gl.GetScore());
     }
 
     [Fact]

@@ -151,14 +151,19 @@ public class DesktopGameTests : SceneTest
     }
 
     [Fact]
-    public void KillingTheWaveAnnouncesItPrespawnsWave2AndStartsItAfterTheGap()
+    public void KillingTheWaveEvenAsleepAnnouncesItPrespawnsWave2AndStartsItAfterTheGap()
     {
-        Build();
+        // beyond the zombies' spawnRange (20): the zombie stays asleep
+        Build(false, 2, 1, new Vector3(1, 0, 23));
         Transform initial = Make("Initial", new Vector3(30, 0, 30)).transform;
         gl.waves[1].initialSpawnPositions = new[] { initial };
         Story();
         Engine.Run(4f);
-        Kill(Alive()[0]);
+        SimpleZombieAI z = Alive()[0];
+        Assert.Equal(SimpleZombieAI.enumSimpleAIStatus.None, z.status);
+        Kill(z);
+        Assert.Equal("die", z.animation.playing);
+        Assert.Contains("SCORE: 250", Text);
         Engine.Run(0.2f);
         Assert.Contains("WAVE ANNIHILATED", Text);
         Assert.Equal(initial.position, Alive().Single().transform.position);
@@ -186,9 +191,9 @@ public class DesktopGameTests : SceneTest
     }
 
     [Fact]
-    public void WaveBossSpawnsOnceItsZombiesAreDeadAndCountsAsOneEnemyLeft()
+    public void WaveBossSpawnsOnceItsZombiesAreDeadCountsAsOneEnemyLeftAndItsDeathEndsTheWave()
     {
-        Build(false, 1, 1);
+        Build();
         Wave wave = gl.waves[0];
         wave.bossPrefab = StillZombie("Boss");
         wave.bossSpawnPosition = Make("BossPos", new Vector3(1, 0, 15)).transform;
@@ -201,6 +206,11 @@ public class DesktopGameTests : SceneTest
         Assert.Contains("ENEMIES LEFT: 1", Text);
         Assert.Equal("Boss(Clone)", wave.boss.name);
         Assert.Equal(wave.bossSpawnPosition.position, wave.boss.transform.position);
+        Kill(wave.boss.transform);
+        Engine.Run(0.1f);
+        Assert.Contains("WAVE ANNIHILATED", Text);
+        Engine.Run(5f);
+        Assert.Contains("WAVE 2", Text);
     }
 
     [Fact]

@@ -245,6 +245,8 @@ public class MobileTests : SceneTest
         Level(2);
         Engine.Frame();
         Player.SendMessage("Damage", 1f);
+        Engine.Frame();
+        Engine.Frame();
         Assert.True(hud.gameOverScreen.activeSelf && !hud.inGameScreen.activeSelf && GameLogicMobile.isPaused);
         hud.Retry();
         Assert.False(GameLogicMobile.isPaused);

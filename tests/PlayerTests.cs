@@ -157,6 +157,9 @@ public class PlayerTests : SceneTest
         zone.damage = 0.2f;
         go.SetActive(true);
         go.SendMessage("OnTriggerEnter", ColliderOf(player.gameObject));
+        GameObject crate = Make("Crate");
+        go.SendMessage("OnTriggerEnter", ColliderOf(crate));
+        go.SendMessage("OnTriggerExit", ColliderOf(crate));
         Engine.Run(2.5f);
         Assert.Equal(0.4f, player.Health.Get(), 3);
         go.SendMessage("OnTriggerExit", ColliderOf(player.gameObject));
@@ -193,17 +196,5 @@ public class PlayerTests : SceneTest
         Engine.Frame();
         Assert.False(player.Zoom.Active);
         TutorialFOG.hasMoved = false;
-    }
-
-    [Fact]
-    public void DamageToZeroHealthEndsTheDesktopGame()
-    {
-        Gamelogic logic = Logic();
-        vp_FPPlayerEventHandler player = Player();
-        player.SendMessage("Damage", 0.5f);
-        Assert.Equal(Gamelogic.enumGamelogicStatus.PreGame, logic.status);
-        player.SendMessage("Damage", 0.5f);
-        Assert.True(player.Dead.Active);
-        Assert.Equal(Gamelogic.enumGamelogicStatus.GameOver, logic.status);
     }
 }

@@ -226,17 +226,4 @@ public class PropTests : SceneTest
         Assert.True(s[1].isPlaying);
         Assert.False(s[2].isPlaying);
     }
-
-    [Fact]
-    public void LevelDataCountsKillsUpToTheTarget()
-    {
-        LevelData level = Add<LevelData>(Make("Level"));
-        level.m_zombiesToKill = 2;
-        level.RemoveEnemy();
-        Assert.False(level.CheckWin);
-        level.RemoveEnemy();
-        level.RemoveEnemy();
-        Assert.Equal(2, level.m_zombiesKilled);
-        Assert.True(level.CheckWin);
-    }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UFPS's vp_PlayerDamageHandler: the player's health; its death ends the game.
+// Stand-in for UFPS's vp_PlayerDamageHandler: the player's health; its death starts Player.Dead.
 using UnityEngine;
 
 public class vp_PlayerDamageHandler : vp_DamageHandler
@@ -13,13 +13,5 @@ public class vp_PlayerDamageHandler : vp_DamageHandler
         base.Die();
         if (Player != null)
             Player.Dead.Start();
-
-        // This project's hook from the player's death to its game over.
-        Gamelogic gamelogic = (Gamelogic)FindObjectOfType(typeof(Gamelogic));
-        if (gamelogic != null)
-            gamelogic.GameOver();
-        HUDManager hud = (HUDManager)FindObjectOfType(typeof(HUDManager));
-        if (hud != null)
-            hud.GameOver();
     }
 }
