@@ -86,11 +86,10 @@ public class InventoryTests : SceneTest
     }
 
     [Fact]
-    public void ClickingASlotSwapsTheCarriedItemWithTheSlots()
+    public void SlotsKeepNothingWithoutTheirStoreAndAnEquipmentSlotTakesOnlyItsKind()
     {
-        InvGameItem sword = new InvGameItem(1, null), axe = new InvGameItem(2, null);
+        InvGameItem sword = new InvGameItem(1, Item(1, Slot.Weapon)), shield = new InvGameItem(2, Item(2, Slot.Shield));
         InvEquipment e = New<InvEquipment>();
-        UIItemStorage bag = New<UIItemStorage>();
         UIEquipmentSlot es = New<UIEquipmentSlot>();
         es.slot = Slot.Weapon;
         UIStorageSlot ss = New<UIStorageSlot>();
@@ -100,13 +99,13 @@ public class InventoryTests : SceneTest
         ss.SendMessage(Click);
         Assert.Same(sword, UIItemSlot.mDraggedItem);
         es.equipment = e;
-        ss.storage = bag;
+        ss.storage = New<UIItemStorage>();
         es.SendMessage(Click);
         Assert.True(e.GetItem(Slot.Weapon) == sword && UIItemSlot.mDraggedItem == null);
-        UIItemSlot.mDraggedItem = axe;
+        UIItemSlot.mDraggedItem = shield;
         es.SendMessage(Click);
-        Assert.True(e.GetItem(Slot.Weapon) == axe && UIItemSlot.mDraggedItem == sword);
+        Assert.True(e.GetItem(Slot.Weapon) == sword && UIItemSlot.mDraggedItem == shield);
         ss.SendMessage(Click);
-        Assert.True(bag.GetItem(2) == sword && UIItemSlot.mDraggedItem == null);
+        Assert.True(ss.storage.GetItem(2) == shield && UIItemSlot.mDraggedItem == null);
     }
 }

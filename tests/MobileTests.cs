@@ -206,12 +206,13 @@ public class MobileTests : SceneTest
         Inventory.m_Inventory[1] = "2-pistol";
         Inventory.m_Inventory[2] = "3-shotgun";
         Player.SendMessage("Damage", 0.25f);
+        Inventory.m_Ammo[0] = 8;
         data.m_score = 500;
         data.m_zombiesKilled = 1;
         Engine.Frame();
         Assert.Equal(new[] { "score: 500", "1 / 2", "Kill them" }, new[] { hud.statsLabel[0].text, hud.statsLabel[1].text, hud.messageContainer.text });
         Assert.Equal(new[] { "1-cricketbat", "2-pistol", "3-shotgun" }, hud.weaponLabels.Select(l => l.text));
-        Assert.True(hud.healthLabel.text == "75%" && hud.healthBar.fillAmount == 0.75f && hud.ammoLabel.text == "0");
+        Assert.True(hud.healthLabel.text == "75%" && hud.healthBar.fillAmount == 0.75f && hud.ammoLabel.text == "8");
 
         hud.ToggleWeaponsMenu();
         hud.ToggleStatsMenu();
@@ -237,6 +238,25 @@ public class MobileTests : SceneTest
             Assert.Equal(new[] { on, on, on, on, !on }, new[] { GameLogicMobile.isPaused, input.ForceCursor,
                 input.Player.Pause.Get(), hud.pauseBackground.gameObject.activeSelf, message.forward });
         }
+    }
+
+    [Fact]
+    public void PauseStopsAWalkingZombieAndItsBiteWhileTheHudTweensPlay()
+    {
+        Level();
+        Engine.Frame();
+        GameObject z = Spawn(ZombiePrefab(), start.position + new Vector3(0, 0, 4));
+        Engine.Run(0.5f);
+        Vector3 walked = z.transform.position;
+        Assert.Equal(SimpleZombieAI.enumSimpleAIStatus.Walking, z.GetComponent<SimpleZombieAI>().status);
+        hud.PauseGame();
+        hud.ToggleWeaponsMenu();
+        Engine.Run(5f);
+        Assert.True(z.transform.position == walked && Health == 1f);
+        Assert.Equal(1f, hud.weaponContainer.factor);
+        hud.PauseGame();
+        Engine.Run(5f);
+        Assert.True(Health < 1f);
     }
 
     [Fact]

@@ -7,6 +7,7 @@ public class PlayerTests : SceneTest
     {
         GameObject p = Spawn(PlayerPrefab(true));
         p.GetComponent<vp_SimpleInventory>().m_Inventory[0] = weapon;
+        p.GetComponent<vp_SimpleInventory>().m_ClipTypes[0] = "AmmoClip";
         return p.GetComponent<vp_FPPlayerEventHandler>();
     }
 
@@ -46,20 +47,20 @@ public class PlayerTests : SceneTest
     }
 
     [Fact]
-    public void PressingFAtTheAmmoboxGivesAClipHidesGroupsAndResetRefills()
+    public void PressingFAtTheAmmoboxGivesAClipReloadsAnEmptyWeaponHidesGroupsAndResetRefills()
     {
         Gamelogic logic = Logic();
-        vp_FPPlayerEventHandler player = Player();
-        player.CurrentWeaponClipType.Set("AmmoClip");
+        vp_SimpleInventory inventory = Player().GetComponent<vp_SimpleInventory>();
         vp_Ammobox box = Box(3, 0, 0, 2, 1);
         Tap(KeyCode.F);
         Assert.Equal(2, box.clipsRemaining);
-        Assert.Equal(1, player.GetComponent<vp_SimpleInventory>().m_Clips[0]);
-        Assert.True(player.Reload.Active);
+        Assert.True(inventory.m_Clips[0] == 0 && inventory.m_Ammo[0] == 10);
         Assert.False(box.visualGroups[2].activeSelf);
         Assert.True(box.visualGroups[1].activeSelf);
+        inventory.m_Ammo[0] = 0;
         Tap(KeyCode.F);
         Assert.Equal(1, box.clipsRemaining);
+        Assert.True(inventory.m_Clips[0] == 0 && inventory.m_Ammo[0] == 10);
         Assert.False(box.visualGroups[1].activeSelf);
         logic.ResetGame();
         Assert.Equal(3, box.clipsRemaining);
@@ -70,17 +71,17 @@ public class PlayerTests : SceneTest
     public void AmmoboxRefusesEmptyBoxDeadPlayerOrNoWeaponAndReloadsOnlyAnEmptyMatchingWeapon()
     {
         vp_FPPlayerEventHandler player = Player();
+        vp_SimpleInventory inventory = player.GetComponent<vp_SimpleInventory>();
         vp_Ammobox box = Box(1);
-        player.CurrentWeaponAmmoCount.Set(5);
-        player.CurrentWeaponClipType.Set("AmmoClip");
+        inventory.m_Ammo[0] = 5;
         Assert.True(box.TryInteract(player));
-        Assert.False(player.Reload.Active);
+        Assert.True(inventory.m_Clips[0] == 1 && inventory.m_Ammo[0] == 5);
         Assert.False(box.TryInteract(player));
         vp_Ammobox other = Box(3);
-        player.CurrentWeaponAmmoCount.Set(0);
-        player.CurrentWeaponClipType.Set("Shells");
+        inventory.m_Ammo[0] = 0;
+        inventory.m_ClipTypes[0] = "Shells";
         Assert.True(other.TryInteract(player));
-        Assert.False(player.Reload.Active);
+        Assert.True(inventory.m_Clips[0] == 2 && inventory.m_Ammo[0] == 0);
         Assert.False(other.TryInteract(Player(null)));
         player.Dead.Start();
         Assert.False(other.TryInteract(player));

@@ -12,9 +12,10 @@ public class InvEquipment : MonoBehaviour
 	}
 
 	// Stores the item in the slot, shows its prefab on the slot's attachment points and
-	// returns the item it replaced.
+	// returns the item it replaced. An item of another slot's kind is handed back.
 	public InvGameItem Replace (InvBaseItem.Slot slot, InvGameItem item)
 	{
+		if (item != null && item.baseItem != null && item.baseItem.slot != slot) return item;
 		InvGameItem prev = GetItem(slot);
 		mItems[slot] = item;
 		GameObject prefab = (item != null && item.baseItem != null) ? item.baseItem.attachment : null;

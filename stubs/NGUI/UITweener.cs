@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UITweener: the tweens' base; while enabled its factor moves over duration.
+// Stand-in for NGUI's UITweener: the tweens' base; while enabled its factor moves over duration of real time.
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
@@ -10,10 +10,13 @@ public abstract class UITweener : MonoBehaviour
 	public void PlayForward () { Play(true); }
 	public void PlayReverse () { Play(false); }
 
+	float mLastRealtime;
+
 	public void Play (bool playForward)
 	{
 		forward = playForward;
 		enabled = true;
+		mLastRealtime = Time.realtimeSinceStartup;
 	}
 
 	// Goes back to the start of the current direction.
@@ -25,7 +28,9 @@ public abstract class UITweener : MonoBehaviour
 
 	void Update ()
 	{
-		float step = duration > 0f ? Time.deltaTime / duration : 1f;
+		// Real time, so tweens play while the game is paused.
+		float step = duration > 0f ? (Time.realtimeSinceStartup - mLastRealtime) / duration : 1f;
+		mLastRealtime = Time.realtimeSinceStartup;
 		factor = Mathf.Clamp01(factor + (forward ? step : -step));
 		OnUpdate(factor);
 		// A finished tween turns itself off until it is played again.

@@ -5,7 +5,6 @@ public class vp_DamageHandler : MonoBehaviour
 {
     public float MaxHealth = 1.0f;
     public float m_CurrentHealth;
-    public bool m_Dead;
 
     protected virtual void Awake()
     {
@@ -22,10 +21,9 @@ public class vp_DamageHandler : MonoBehaviour
             Die();
     }
 
-    // Only marks the death; the object's AI plays it.
+    // Health at zero marks the death; the object's AI plays it.
     public virtual void Die()
     {
-        m_Dead = true;
     }
 
     // There are no bullet decals here.

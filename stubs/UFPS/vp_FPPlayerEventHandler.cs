@@ -36,8 +36,15 @@ public class vp_FPPlayerEventHandler : MonoBehaviour
         Health.Get = delegate() { return DamageHandler != null ? DamageHandler.m_CurrentHealth : 0f; };
         Health.Set = delegate(float value) { if (DamageHandler != null) DamageHandler.m_CurrentHealth = value; };
 
+        // Pausing stops game time.
+        Pause.Get = delegate() { return Time.timeScale == 0f; };
+        Pause.Set = delegate(bool paused) { Time.timeScale = paused ? 0f : 1f; };
+
         CurrentWeaponName.Get = delegate() { return Inventory != null ? Inventory.CurrentWeaponName : null; };
-        CurrentWeaponName.Set = delegate(string name) { SetWeaponByName.Try(name); };
+        CurrentWeaponAmmoCount.Get = delegate() { return Inventory != null ? Inventory.CurrentWeaponAmmo : 0; };
+        CurrentWeaponClipType.Get = delegate() { return Inventory != null ? Inventory.CurrentWeaponClipType : null; };
+        // A reload moves a clip into the weapon and is over.
+        Reload.OnStart = delegate() { if (Inventory != null) Inventory.Reload(); Reload.Stop(); };
         AddItem.Handler = delegate(object[] a)
         {
             return Inventory != null && Inventory.AddItem((string)a[0], a.Length > 1 ? System.Convert.ToInt32(a[1]) : 1);

@@ -1,4 +1,4 @@
-// Stand-in for UFPS's vp_SimpleInventory: three weapon slots, the one in hand, ammo and clips.
+// Stand-in for UFPS's vp_SimpleInventory: three weapon slots, the one in hand, ammo, clips and clip types.
 using UnityEngine;
 
 public class vp_SimpleInventory : MonoBehaviour
@@ -7,6 +7,8 @@ public class vp_SimpleInventory : MonoBehaviour
     public int m_CurrentInventorySlot = 0;
     public int[] m_Ammo = new int[3];
     public int[] m_Clips = new int[3];
+    public string[] m_ClipTypes = new string[3];
+    public int[] m_ClipSizes = new int[] { 10, 10, 10 };
 
     public string CurrentWeaponName
     {
@@ -16,6 +18,17 @@ public class vp_SimpleInventory : MonoBehaviour
                 return null;
             return m_Inventory[m_CurrentInventorySlot];
         }
+    }
+
+    // The ammo and clip type of the weapon in hand; 0 and null with none.
+    public int CurrentWeaponAmmo
+    {
+        get { return string.IsNullOrEmpty(CurrentWeaponName) ? 0 : m_Ammo[m_CurrentInventorySlot]; }
+    }
+
+    public string CurrentWeaponClipType
+    {
+        get { return string.IsNullOrEmpty(CurrentWeaponName) ? null : m_ClipTypes[m_CurrentInventorySlot]; }
     }
 
     int SlotOf(string name)
@@ -69,5 +82,14 @@ public class vp_SimpleInventory : MonoBehaviour
             return false;
         m_Clips[m_CurrentInventorySlot]++;
         return true;
+    }
+
+    // Moves one of the weapon in hand's clips into it.
+    public void Reload()
+    {
+        if (string.IsNullOrEmpty(CurrentWeaponName) || m_Clips[m_CurrentInventorySlot] <= 0)
+            return;
+        m_Clips[m_CurrentInventorySlot]--;
+        m_Ammo[m_CurrentInventorySlot] += m_ClipSizes[m_CurrentInventorySlot];
     }
 }

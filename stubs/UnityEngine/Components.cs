@@ -7,14 +7,11 @@ namespace UnityEngine
 {
     public class Material : Object
     {
-        public Material() { }
-        public Material(Material source) { name = source.name; }
     }
 
     public class Renderer : Component
     {
         Material[] m_Materials = new Material[0];
-        public bool enabled = true;
         // Set by the host: false by default.
         public bool isVisible { get; set; }
         public Material material
@@ -62,7 +59,6 @@ namespace UnityEngine
     public class AnimationState
     {
         public string name;
-        public AnimationClip clip;
         public float length;
         public float speed = 1f;
         public WrapMode wrapMode;
@@ -79,7 +75,7 @@ namespace UnityEngine
         public AnimationState this[string name] { get { return states.Find(s => s.name == name); } }
         public void AddClip(AnimationClip clip, string newName)
         {
-            states.Add(new AnimationState { name = newName, clip = clip, length = clip.length, wrapMode = clip.wrapMode });
+            states.Add(new AnimationState { name = newName, length = clip.length, wrapMode = clip.wrapMode });
             if (this.clip == null) this.clip = clip;
         }
         public bool Play()
@@ -94,14 +90,13 @@ namespace UnityEngine
             return true;
         }
         public void CrossFade(string animation, float fadeLength) { Play(animation); }
-        public void CrossFade(string animation) { Play(animation); }
         public IEnumerator GetEnumerator() { return states.ToArray().GetEnumerator(); }
 
         internal override void OnCloned(Component original)
         {
             states = new List<AnimationState>();
             foreach (AnimationState s in ((Animation)original).states)
-                states.Add(new AnimationState { name = s.name, clip = s.clip, length = s.length, speed = s.speed, wrapMode = s.wrapMode });
+                states.Add(new AnimationState { name = s.name, length = s.length, speed = s.speed, wrapMode = s.wrapMode });
         }
     }
 
@@ -126,8 +121,7 @@ namespace UnityEngine
             if (clip == null) return;
             m_Until = loop ? float.PositiveInfinity : Time.time + clip.length;
         }
-        public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
-        public void PlayOneShot(AudioClip clip, float volumeScale)
+        public void PlayOneShot(AudioClip clip)
         {
             if (clip != null) m_Until = Mathf.Max(m_Until, Time.time + clip.length);
         }
@@ -144,11 +138,9 @@ namespace UnityEngine
         }
 
         Particle[] m_Particles = new Particle[0];
-        public bool isPlaying { get; private set; }
         public int particleCount { get { return m_Particles.Length; } }
 
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { }
         // Kept for the host to read with GetParticles.
         public void SetParticles(Particle[] particles, int size)
         {

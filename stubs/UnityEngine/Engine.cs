@@ -31,6 +31,7 @@ namespace UnityEngine
             Time.time += dt;
             Time.fixedTime += dt;
             Time.timeSinceLevelLoad += dt;
+            Time.realtimeSinceStartup += seconds;
             frameCount++;
             Input.keysDown = Input.keysPressed; Input.keysPressed = new HashSet<KeyCode>();
             Input.buttonsDown = Input.buttonsPressed; Input.buttonsPressed = new HashSet<string>();
@@ -77,7 +78,7 @@ namespace UnityEngine
         {
             foreach (GameObject go in objects) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
             objects.Clear(); destroys.Clear(); coroutines.Clear();
-            Time.deltaTime = Time.time = Time.fixedTime = Time.timeSinceLevelLoad = 0f;
+            Time.deltaTime = Time.time = Time.fixedTime = Time.timeSinceLevelLoad = Time.realtimeSinceStartup = 0f;
             Time.timeScale = 1f;
             Input.keys.Clear(); Input.keysPressed.Clear(); Input.keysDown.Clear();
             Input.buttons.Clear(); Input.buttonsPressed.Clear(); Input.buttonsDown.Clear(); Input.axes.Clear();
@@ -269,7 +270,7 @@ namespace UnityEngine
                 bool engine = t.Assembly == typeof(Object).Assembly;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!engine && (!f.IsPublic || f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0)) continue;
+                    if (!engine && (!f.IsPublic || f.IsInitOnly)) continue;
                     object value;
                     if (CopyValue(f.GetValue(src), f.FieldType, map, engine, out value)) f.SetValue(dst, value);
                 }

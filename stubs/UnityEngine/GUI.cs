@@ -17,13 +17,11 @@ namespace UnityEngine
     public class GUIContent
     {
         public string text;
-        public GUIContent() { }
         public GUIContent(string text) { this.text = text; }
     }
 
     public class GUIStyle
     {
-        public string name = "";
         public Vector2 CalcSize(GUIContent content) { return new Vector2(10f * (content.text ?? "").Length, 20f); }
     }
 
@@ -44,11 +42,8 @@ namespace UnityEngine
 
         public static void Label(Rect position, string text) { texts.Add(text); }
         public static void Label(Rect position, string text, GUIStyle style) { texts.Add(text); }
-        public static void Label(Rect position, GUIContent content) { texts.Add(content.text); }
         public static void Label(Rect position, GUIContent content, GUIStyle style) { texts.Add(content.text); }
         public static void DrawTexture(Rect position, Texture image) { }
-        public static bool Button(Rect position, string text) { return Button(text); }
-        public static bool Button(Rect position, GUIContent content) { return Button(content.text); }
 
         internal static bool Button(string text)
         {
@@ -68,7 +63,6 @@ namespace UnityEngine
         public static void BeginHorizontal() { }
         public static void EndHorizontal() { }
         public static void FlexibleSpace() { }
-        public static bool Button(string text) { return GUI.Button(text); }
         public static bool Button(GUIContent content) { return GUI.Button(content.text); }
         public static bool Button(GUIContent content, GUIStyle style) { return GUI.Button(content.text); }
     }
