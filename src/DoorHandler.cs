@@ -88,9 +88,10 @@ public class DoorHandler : MonoBehaviour {
 		inTransition = false;
 		if (callback != null)
 		{
-			callback();
-			// Cleared after the call so each callback fires only once.
+			OnStateComplete finished = callback;
+			// Cleared before the call so each callback fires only once, and one set by it stays.
 			callback = null;
+			finished();
 		}
 		
 	}

@@ -556,7 +556,8 @@ public class FinalBossAI : MonoBehaviour
     }
 
     /// <summary>
-    /// Unpausing always goes to Idle, even if the boss was mid-attack or dying when paused.
+    /// Unpausing always goes to Idle, even if the boss was mid-attack or dying when paused; an
+    /// attack cut by the pause is over.
     /// </summary>
     public void PauseAI(bool p)
     {
@@ -567,6 +568,8 @@ public class FinalBossAI : MonoBehaviour
         else
         {
             status = enumBossAIStatus.Idle;
+            isAttacking = false;
+            damageDone = false;
         }
     }
 }

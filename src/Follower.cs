@@ -30,6 +30,10 @@ public class Follower : MonoBehaviour {
 		target.MoveTarget += new Target.TargetMovedEventHandler (target_TargetMoved);
 	}
 
+	void OnDestroy () {
+		if (target) target.MoveTarget -= new Target.TargetMovedEventHandler (target_TargetMoved);
+	}
+
 	private void FixedUpdate() {
 		// basic switch on the states
 		switch(state) {

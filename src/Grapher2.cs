@@ -90,7 +90,10 @@ public class Grapher2 : MonoBehaviour {
                 // 0.
                 Vector3 fPosition = new Vector3(x*fIncrement, z*fIncrement, 0);
                 // The grid fills row by row, so cell (x, z) lands at index x * iResolution + z.
-                pPoints[i++].position = fPosition;
+                pPoints[i].position = fPosition;
+                // Red grows with x, as in Grapher1; Update sets green.
+                pPoints[i].color = new Color(fPosition.x, 0f, 0f);
+                pPoints[i++].size = 0.1f;
             }
         }
     }

@@ -62,6 +62,7 @@ public class SimpleZombieAI : MonoBehaviour {
 	public float currentAnimResetTimer;
 	
 	private bool isAlive = true;
+	private bool rangeWidened;
 
 	void Start()
 	{
@@ -98,13 +99,17 @@ public class SimpleZombieAI : MonoBehaviour {
 				// Widening the range on waking means the player must get 15 further away before
 				// the zombie sleeps again, e.g. wakes at 20, sleeps past 35.
 				spawnRange += 15f;
+				rangeWidened = true;
 				status = enumSimpleAIStatus.Idle;
 				aiFollow.speed = walkSpeed;
 			}
 
-			// Falling back to None stops movement each frame while far away, even during a chase.
+			// Falling back to None stops movement each frame while far away, even during a chase,
+			// and narrows the range back to the one that wakes.
 			if(Vector3.Distance(transform.position,target.position)>spawnRange)
 			{
+				if(rangeWidened) spawnRange -= 15f;
+				rangeWidened = false;
 				status = enumSimpleAIStatus.None;
 			}
 		}

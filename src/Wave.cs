@@ -93,9 +93,10 @@ public class Wave : MonoBehaviour
 
                         if (!bossSpawnPosition)
                         {
-                            // FindSpawnPoints can return a null slot when no area qualifies, and
-                            // this line does not check for it.
+                            // FindSpawnPoints returns a null slot when no area qualifies; the boss
+                            // then waits in Spawning for a later frame.
                             GameObject[] spawnpoint = FindSpawnPoints(1);
+                            if (!spawnpoint[0]) { this.status = enumWaveStatus.Spawning; break; }
                             bossSpawnPosition = spawnpoint[0].transform;
                         }
 
@@ -380,7 +381,7 @@ public class Wave : MonoBehaviour
         {
             foreach (Transform sa in this.initialSpawnPositions)
             {
-                if (sa)
+                if (sa && this.enemiesSpawned < this.enemyPrefabs.Length)
                 {
                     // Uses the same counter as later spawns, so prespawned enemies count toward
                     // the wave total.

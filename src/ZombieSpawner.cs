@@ -15,7 +15,7 @@ public class ZombieSpawner : MonoBehaviour {
 	void Start () {
 		
 		isAlive = new bool[zombieReferences.Length];
-		CheckZombiesState();
+		if (playerTransform != null) CheckZombiesState();
 	
 	}
 	
@@ -57,7 +57,7 @@ public class ZombieSpawner : MonoBehaviour {
 	{
 		for (int i =0 ; i < zombieReferences.Length; i++)
 		{
-			Gizmos.DrawWireSphere(zombieReferences[i].transform.position, zombieActivityRange / 12);
+			Gizmos.DrawWireSphere(zombieReferences[i].transform.position, Mathf.Sqrt(zombieActivityRange));
 		}
 	}
 }

@@ -193,6 +193,9 @@ public class BossAndZombieTests : SceneTest
         z.SendMessage("PauseAI", false);
         Assert.Equal(SimpleZombieAI.enumSimpleAIStatus.Walking, at(3));
         Assert.NotEqual(held, z.transform.position);
+        // asleep again, it wakes only within spawnRange
+        Assert.Equal(SimpleZombieAI.enumSimpleAIStatus.None, at(40));
+        Assert.Equal(SimpleZombieAI.enumSimpleAIStatus.None, at(30));
     }
 
     [Fact]

@@ -196,16 +196,20 @@ public class DesktopGameTests : SceneTest
         Build();
         Wave wave = gl.waves[0];
         wave.bossPrefab = StillZombie("Boss");
-        wave.bossSpawnPosition = Make("BossPos", new Vector3(1, 0, 15)).transform;
         Story();
         Engine.Run(4f);
         Assert.Contains("ENEMIES LEFT: 2", Text);
         Assert.Single(Alive());
+        // with no boss position and every area in sight, the boss waits for a free area
+        areas.ForEach(a => a.renderer.isVisible = true);
         Kill(Alive()[0]);
+        Engine.Run(0.1f);
+        Assert.Null(wave.boss);
+        areas[0].renderer.isVisible = false;
         Engine.Run(0.1f);
         Assert.Contains("ENEMIES LEFT: 1", Text);
         Assert.Equal("Boss(Clone)", wave.boss.name);
-        Assert.Equal(wave.bossSpawnPosition.position, wave.boss.transform.position);
+        Assert.Equal(areas[0].transform.position, wave.boss.transform.position);
         Kill(wave.boss.transform);
         Engine.Run(0.1f);
         Assert.Contains("WAVE ANNIHILATED", Text);

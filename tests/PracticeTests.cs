@@ -67,6 +67,7 @@ public class PracticeTests : SceneTest
         Assert.Equal(100, p.Length);
         Assert.Equal(new Vector2(1f / 9, 2f / 9), (Vector2)p[12].position);
         Assert.Equal(new Vector3(1f, 1f, 1f), p[99].position);
+        Assert.True(p[12].size > 0 && p[12].color.a > 0);
     }
 
     [Fact]

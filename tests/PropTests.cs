@@ -12,17 +12,18 @@ public class PropTests : SceneTest
         door.doorSpeed = 1f;
         go.SetActive(true);
         int calls = 0;
-        door.ChangeState(DoorHandler.DoorState.Open, () => calls++);
+        // the first callback chains the close with a callback of its own
+        door.ChangeState(DoorHandler.DoorState.Open, () => { calls++; door.ChangeState(DoorHandler.DoorState.Close, () => calls++); });
         Engine.Run(0.5f);
         Assert.Equal(0.5f, go.transform.position.z, 2);
         Assert.Equal(0, calls);
         Engine.Run(1f);
-        Assert.Equal(1f, go.transform.position.z);
         Assert.Equal(1, calls);
-        door.doorState = DoorHandler.DoorState.Close;
         Engine.Run(1.5f);
         Assert.Equal(0f, go.transform.position.z);
-        Assert.Equal(1, calls);
+        Assert.Equal(2, calls);
+        Engine.Run(0.5f);
+        Assert.Equal(2, calls);
     }
 
     [Fact]
