@@ -27,11 +27,11 @@ public class CutsceneHandler : MonoBehaviour
 
     void Start()
     {
-        foreach (GameObject foo in onlyShowInCutscene)
+        foreach (GameObject shownObject in onlyShowInCutscene)
         {
-            if (foo)
+            if (shownObject)
             {
-                foo.SetActive(false);
+                shownObject.SetActive(false);
             }
         }
     }
@@ -58,11 +58,11 @@ public class CutsceneHandler : MonoBehaviour
     {
         started = true;
 
-        foreach (GameObject foo in onlyShowInCutscene)
+        foreach (GameObject shownObject in onlyShowInCutscene)
         {
-            if (foo)
+            if (shownObject)
             {
-                foo.SetActive(true);
+                shownObject.SetActive(true);
             }
         }
 
@@ -79,11 +79,11 @@ public class CutsceneHandler : MonoBehaviour
         if (stayEnabledAtEnd)
             return;
 
-        foreach (GameObject foo in onlyShowInCutscene)
+        foreach (GameObject shownObject in onlyShowInCutscene)
         {
-            if (foo)
+            if (shownObject)
             {
-                foo.SetActive(false);
+                shownObject.SetActive(false);
             }
         }
     }
@@ -113,11 +113,11 @@ public class CutsceneHandler : MonoBehaviour
         finished = false;
         if (resetAnim) animation.Play(resetAnim.name);
 
-        foreach (GameObject foo in onlyShowInCutscene)
+        foreach (GameObject shownObject in onlyShowInCutscene)
         {
-            if (foo)
+            if (shownObject)
             {
-                foo.SetActive(false);
+                shownObject.SetActive(false);
             }
         }
     }

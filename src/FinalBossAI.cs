@@ -49,7 +49,7 @@ public class FinalBossAI : MonoBehaviour
     //private references
     private Gamelogic gamelogic;
     private vp_DamageHandler dHandler;
-    private vp_FPController Controller;
+    private vp_FPController controller;
 
     //target
     public Transform target;
@@ -202,13 +202,13 @@ public class FinalBossAI : MonoBehaviour
                     // empty pushingAnims it keeps the previous clip or is null.
                     attackTimer = Time.fixedTime + currentAnim.length;
 
-                    Controller = target.GetComponent<vp_FPController>();
-                    if (Controller)
+                    controller = target.GetComponent<vp_FPController>();
+                    if (controller)
                     {
                         Vector3 attackDir = (target.position - transform.position).normalized;
                         // The force is applied once per push, when the push starts, not every
                         // frame of the animation.
-                        Controller.AddForce(attackDir * 0.35f);
+                        controller.AddForce(attackDir * 0.35f);
                     }
                 }
                 else
@@ -313,11 +313,11 @@ public class FinalBossAI : MonoBehaviour
 
     private Transform FindTarget()
     {
-        GameObject foo = GameObject.FindGameObjectWithTag("Player");
+        GameObject player = GameObject.FindGameObjectWithTag("Player");
 
-        if (foo)
+        if (player)
         {
-            return foo.transform;
+            return player.transform;
         }
 
         return null;
@@ -369,21 +369,21 @@ public class FinalBossAI : MonoBehaviour
     /// </summary>
     private void PlayNewAnimation(bool crossfade = true)
     {
-        AnimationClip[] foo = new AnimationClip[0];
+        AnimationClip[] anims = new AnimationClip[0];
 
         switch (status)
         {
             case enumBossAIStatus.None:
-                foo = idleAnims;
+                anims = idleAnims;
                 break;
             case enumBossAIStatus.Idle:
-                foo = idleAnims;
+                anims = idleAnims;
                 break;
             case enumBossAIStatus.FollowTarget:
-                foo = idleAnims;
+                anims = idleAnims;
                 break;
             case enumBossAIStatus.PushingAway:
-                foo = pushingAnims;
+                anims = pushingAnims;
 
                 if (transform.GetComponent<HumanSoundController>())
                 {
@@ -391,7 +391,7 @@ public class FinalBossAI : MonoBehaviour
                 }
                 break;
             case enumBossAIStatus.AttackingClose:
-                foo = attackCloseAnims;
+                anims = attackCloseAnims;
 
                 if (transform.GetComponent<HumanSoundController>())
                 {
@@ -399,7 +399,7 @@ public class FinalBossAI : MonoBehaviour
                 }
                 break;
             case enumBossAIStatus.AttackingFar:
-                foo = attackFarAnims;
+                anims = attackFarAnims;
 
                 if (transform.GetComponent<HumanSoundController>())
                 {
@@ -407,68 +407,68 @@ public class FinalBossAI : MonoBehaviour
                 }
                 break;
             case enumBossAIStatus.Hit:
-                foo = hitAnims;
+                anims = hitAnims;
                 break;
             case enumBossAIStatus.Dying:
-                foo = dieAnims;
+                anims = dieAnims;
                 break;
         }
 
         // An empty set leaves currentAnim unchanged; a single null entry falls through to the
         // random branch, which also skips a null pick.
-        if (foo.Length == 0)
+        if (anims.Length == 0)
         {
             return;
         }
-        else if (foo.Length == 1 && foo[0])
+        else if (anims.Length == 1 && anims[0])
         {
-            currentAnim = foo[0];
+            currentAnim = anims[0];
 
             if (crossfade)
             {
-                if (animation[foo[0].name].wrapMode != WrapMode.Loop)
+                if (animation[anims[0].name].wrapMode != WrapMode.Loop)
                 {
-                    currentAnimResetTimer = Time.fixedTime + animation[foo[0].name].length;
+                    currentAnimResetTimer = Time.fixedTime + animation[anims[0].name].length;
                 }
 
-                animation.CrossFade(foo[0].name, 0.25f);
+                animation.CrossFade(anims[0].name, 0.25f);
             }
             else
             {
-                if (animation[foo[0].name].wrapMode != WrapMode.Loop)
+                if (animation[anims[0].name].wrapMode != WrapMode.Loop)
                 {
-                    currentAnimResetTimer = Time.fixedTime + animation[foo[0].name].length;
+                    currentAnimResetTimer = Time.fixedTime + animation[anims[0].name].length;
                 }
 
-                animation.Play(foo[0].name);
+                animation.Play(anims[0].name);
             }
 
             return;
         }
 
-        int rnd = Random.Range(0, foo.Length);
+        int rnd = Random.Range(0, anims.Length);
 
-        if (foo[rnd])
+        if (anims[rnd])
         {
-            currentAnim = foo[rnd];
+            currentAnim = anims[rnd];
 
             if (crossfade)
             {
-                if (animation[foo[rnd].name].wrapMode != WrapMode.Loop)
+                if (animation[anims[rnd].name].wrapMode != WrapMode.Loop)
                 {
-                    currentAnimResetTimer = Time.fixedTime + animation[foo[rnd].name].length;
+                    currentAnimResetTimer = Time.fixedTime + animation[anims[rnd].name].length;
                 }
 
-                animation.CrossFade(foo[rnd].name, 0.25f);
+                animation.CrossFade(anims[rnd].name, 0.25f);
             }
             else
             {
-                if (animation[foo[rnd].name].wrapMode != WrapMode.Loop)
+                if (animation[anims[rnd].name].wrapMode != WrapMode.Loop)
                 {
-                    currentAnimResetTimer = Time.fixedTime + animation[foo[rnd].name].length;
+                    currentAnimResetTimer = Time.fixedTime + animation[anims[rnd].name].length;
                 }
 
-                animation.Play(foo[rnd].name);
+                animation.Play(anims[rnd].name);
             }
         }
     }
@@ -479,44 +479,44 @@ public class FinalBossAI : MonoBehaviour
     /// </summary>
     private bool IsCurrentAnimPlaying()
     {
-        AnimationClip[] foo = new AnimationClip[0];
+        AnimationClip[] anims = new AnimationClip[0];
 
         switch (status)
         {
             case enumBossAIStatus.None:
-                foo = idleAnims;
+                anims = idleAnims;
 
                 break;
             case enumBossAIStatus.Idle:
-                foo = idleAnims;
+                anims = idleAnims;
                 break;
             case enumBossAIStatus.FollowTarget:
-                foo = idleAnims;
+                anims = idleAnims;
                 break;
             case enumBossAIStatus.PushingAway:
-                foo = pushingAnims;
+                anims = pushingAnims;
                 break;
             case enumBossAIStatus.AttackingClose:
-                foo = attackCloseAnims;
+                anims = attackCloseAnims;
                 break;
             case enumBossAIStatus.AttackingFar:
-                foo = attackFarAnims;
+                anims = attackFarAnims;
                 break;
             case enumBossAIStatus.Hit:
-                foo = hitAnims;
+                anims = hitAnims;
                 break;
             case enumBossAIStatus.Dying:
-                foo = dieAnims;
+                anims = dieAnims;
                 break;
         }
 
-        if (foo.Length == 0)
+        if (anims.Length == 0)
         {
             return false;
         }
-        else if (foo.Length == 1 && foo[0])
+        else if (anims.Length == 1 && anims[0])
         {
-            if (currentAnim == foo[0])
+            if (currentAnim == anims[0])
             {
                 return true;
             }
@@ -524,7 +524,7 @@ public class FinalBossAI : MonoBehaviour
             return false;
         }
 
-        foreach (AnimationClip f in foo)
+        foreach (AnimationClip f in anims)
         {
             if (currentAnim == f)
             {
@@ -559,9 +559,9 @@ public class FinalBossAI : MonoBehaviour
     /// Unpausing always goes to Idle, even if the boss was mid-attack or dying when paused; an
     /// attack cut by the pause is over.
     /// </summary>
-    public void PauseAI(bool p)
+    public void PauseAI(bool pause)
     {
-        if (p)
+        if (pause)
         {
             status = enumBossAIStatus.None;
         }

@@ -13,11 +13,11 @@ public class FinalBossDamageHandler : vp_DamageHandler
 
         RemoveBulletHoles();
 
-        FinalBossAI foo = GetComponent<FinalBossAI>();
+        FinalBossAI bossAI = GetComponent<FinalBossAI>();
 
-        if (foo)
+        if (bossAI)
         {
-            foo.status = FinalBossAI.enumBossAIStatus.Dying;
+            bossAI.status = FinalBossAI.enumBossAIStatus.Dying;
         }
     }
 }

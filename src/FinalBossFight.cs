@@ -84,11 +84,11 @@ public class FinalBossFight : MonoBehaviour
 		bossObject = null;
 	}
 
-	public void PauseBoss(bool p)
+	public void PauseBoss(bool pause)
 	{
 		if(bossObject)
 		{
-			bossObject.SendMessage("PauseAI",p,SendMessageOptions.DontRequireReceiver);
+			bossObject.SendMessage("PauseAI",pause,SendMessageOptions.DontRequireReceiver);
 		}
 	}
 }

@@ -12,10 +12,10 @@ public class FlyCam : MonoBehaviour {
 			
 		// The waypoint in the camera's local space; its length is the distance that decides
 		// arrival.
-		Vector3 relativePos=transform.InverseTransformPoint(new Vector3(WaypointCam.waypoints[currentWaypoint].position.x,WaypointCam.waypoints[currentWaypoint].position.y,WaypointCam.waypoints[currentWaypoint].position.z));
-		Vector3 dir=new Vector3(WaypointCam.waypoints[currentWaypoint].position.x,WaypointCam.waypoints[currentWaypoint].position.y,WaypointCam.waypoints[currentWaypoint].position.z);
+		Vector3 relativePos=transform.InverseTransformPoint(WaypointCam.waypoints[currentWaypoint].position);
+		Vector3 waypointPosition=WaypointCam.waypoints[currentWaypoint].position;
 		
-		Quaternion targetRotation=Quaternion.LookRotation(dir -transform.position);
+		Quaternion targetRotation=Quaternion.LookRotation(waypointPosition -transform.position);
 		// The camera turns gradually and always moves along its current forward, so it curves
 		// toward the waypoint.
 		transform.rotation=Quaternion.Slerp(transform.rotation,targetRotation,Time.deltaTime *rotateSpeed);

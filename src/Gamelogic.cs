@@ -227,16 +227,16 @@ public class Gamelogic : MonoBehaviour
     }
 
     // Pauses all AI behaviours
-    public void PauseAllAI(bool p)
+    public void PauseAllAI(bool pause)
     {
         foreach(Wave wave in waves)
         {
-            wave.PauseAI(p);
+            wave.PauseAI(pause);
         }
 
         if (finalBoss != null)
         {
-            finalBoss.PauseBoss(p);
+            finalBoss.PauseBoss(pause);
         }
     }
 

@@ -88,11 +88,11 @@ public class Grapher2 : MonoBehaviour {
             for (int z=0; z<iResolution; z++) {
                 // Grid index x sets position x and grid index z sets position y, while z starts at
                 // 0.
-                Vector3 fPosition = new Vector3(x*fIncrement, z*fIncrement, 0);
+                Vector3 vPosition = new Vector3(x*fIncrement, z*fIncrement, 0);
                 // The grid fills row by row, so cell (x, z) lands at index x * iResolution + z.
-                pPoints[i].position = fPosition;
+                pPoints[i].position = vPosition;
                 // Red grows with x, as in Grapher1; Update sets green.
-                pPoints[i].color = new Color(fPosition.x, 0f, 0f);
+                pPoints[i].color = new Color(vPosition.x, 0f, 0f);
                 pPoints[i++].size = 0.1f;
             }
         }

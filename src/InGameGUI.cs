@@ -524,21 +524,21 @@ public class InGameGUI : MonoBehaviour
 		}
 	}
 
-	public void ShowMainMenu(bool b)
+	public void ShowMainMenu(bool show)
 	{
-		showMainMenu = b;
+		showMainMenu = show;
 		// The main menu and the HUD are never shown at the same time. Closing the menu turns the
 		// HUD and cursor lock on.
-		showHUD = !b;
-		Screen.showCursor = b;
-		Screen.lockCursor = !b;
+		showHUD = !show;
+		Screen.showCursor = show;
+		Screen.lockCursor = !show;
 		mainMenuState = enumMainMenuState.MainMenu;
-		if(b && showLabel)
+		if(show && showLabel)
 		{
 			showLabel = false;
 		}
 		// The menu camera is active only while the title menu shows.
-		mainMenuCamera.SetActive(b);
+		mainMenuCamera.SetActive(show);
 	}
 	
 	public void ShowGameOverGUI()

@@ -28,12 +28,12 @@ public class LevelChanger : MonoBehaviour
         }
     }
 
-    private void PauseAllAI(bool p)
+    private void PauseAllAI(bool pause)
     {
         SimpleZombieAI[] zombieAI = GameObject.FindObjectsOfType<SimpleZombieAI>();
         for (int i = 0; i < zombieAI.Length; i++)
         {
-            zombieAI[i].PauseAI(p);
+            zombieAI[i].PauseAI(pause);
         }
     }
 

@@ -25,7 +25,7 @@ public class MainMenu : MonoBehaviour
         }
 
         // Only a stored value of 1, or no value at all, counts as a first launch.
-        firstPlay = PlayerPrefs.GetInt("firstPlay", 1) == 1 ? true : false;
+        firstPlay = PlayerPrefs.GetInt("firstPlay", 1) == 1;
 
         // Any value other than 1 marks every later launch as not the first.
         PlayerPrefs.SetInt("firstPlay", 47);

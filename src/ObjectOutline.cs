@@ -42,7 +42,7 @@ public class ObjectOutline : MonoBehaviour {
         }
 
         // Set the outline on and off
-        if (Vector3.Distance(this.transform.position, camTransform.transform.position) < outlineDistance)
+        if (Vector3.Distance(this.transform.position, camTransform.position) < outlineDistance)
         {
             // The materials change only when the outline state flips, not on every frame.
             if (!showOutline)

@@ -7,11 +7,6 @@ public class PlayerControllerMobile : vp_FPInput
     private bool _zoomed = false;
     private Vector2 _movementVector = new Vector2(0, 0);
 	
-	public PlayerControllerMobile()
-	{
-	
-	}
-	
 	public Vector2 movementVector
 	{
 		get
@@ -31,7 +26,7 @@ public class PlayerControllerMobile : vp_FPInput
     protected override void InputMove()
     {
 		
-        if (movementVector != Vector2.zero && TutorialFOG.hasMoved != true)
+        if (movementVector != Vector2.zero && !TutorialFOG.hasMoved)
         {
             TutorialFOG.hasMoved = true;
 			

@@ -308,11 +308,11 @@ public class SimpleZombieAI : MonoBehaviour {
 
 	private Transform FindTarget()
 	{
-		GameObject foo = GameObject.FindGameObjectWithTag("Player");
+		GameObject player = GameObject.FindGameObjectWithTag("Player");
 
-		if(foo)
+		if(player)
 		{
-			return foo.transform;
+			return player.transform;
 		}
 
 		return null;
@@ -332,126 +332,126 @@ public class SimpleZombieAI : MonoBehaviour {
 
 	private void PlayNewAnimation(bool crossfade = true)
 	{
-		AnimationClip[] foo = new AnimationClip[0];
+		AnimationClip[] anims = new AnimationClip[0];
 		
 		switch(status)
 		{
 		case enumSimpleAIStatus.None:
-			foo = idleAnims;
+			anims = idleAnims;
 			break;
 		case enumSimpleAIStatus.Idle:
-			foo = idleAnims;
+			anims = idleAnims;
 			break;
 		case enumSimpleAIStatus.Walking:
-			foo = walkAnims;
+			anims = walkAnims;
 			break;
 		case enumSimpleAIStatus.Running:
-			foo = runAnims;
+			anims = runAnims;
 			break;
 		case enumSimpleAIStatus.Attacking:
-			foo = attackAnims;
+			anims = attackAnims;
 			break;
 		case enumSimpleAIStatus.Hit:
-			foo = hitAnims;
+			anims = hitAnims;
 			break;
 		case enumSimpleAIStatus.Dying:
-			foo = dieAnims;
+			anims = dieAnims;
 			break;
 		}
 		
-		if (foo.Length == 0)
+		if (anims.Length == 0)
 		{
 			return;
 		}
-		else if(foo.Length == 1&&foo[0])
+		else if(anims.Length == 1&&anims[0])
 		{
-			currentAnim = foo[0];
+			currentAnim = anims[0];
 			
 			if (crossfade)
 			{
-				if(animation[foo[0].name].wrapMode != WrapMode.Loop)
+				if(animation[anims[0].name].wrapMode != WrapMode.Loop)
 				{
-					currentAnimResetTimer = Time.fixedTime+animation[foo[0].name].length;
+					currentAnimResetTimer = Time.fixedTime+animation[anims[0].name].length;
 				}
 				
-				animation.CrossFade(foo[0].name, 0.25f);
+				animation.CrossFade(anims[0].name, 0.25f);
 			}
 			else
 			{
-				if(animation[foo[0].name].wrapMode != WrapMode.Loop)
+				if(animation[anims[0].name].wrapMode != WrapMode.Loop)
 				{
-					currentAnimResetTimer = Time.fixedTime+animation[foo[0].name].length;
+					currentAnimResetTimer = Time.fixedTime+animation[anims[0].name].length;
 				}
 				
-				animation.Play(foo[0].name);
+				animation.Play(anims[0].name);
 			}
 			
 			return;
 		}
 
-		int rnd = Random.Range(0,foo.Length);
+		int rnd = Random.Range(0,anims.Length);
 
-		if(foo[rnd])
+		if(anims[rnd])
 		{
-			currentAnim = foo[rnd];
+			currentAnim = anims[rnd];
 			
 			if (crossfade)
 			{
-				if(animation[foo[rnd].name].wrapMode != WrapMode.Loop)
+				if(animation[anims[rnd].name].wrapMode != WrapMode.Loop)
 				{
-					currentAnimResetTimer = Time.fixedTime+animation[foo[rnd].name].length;
+					currentAnimResetTimer = Time.fixedTime+animation[anims[rnd].name].length;
 				}
 				
-				animation.CrossFade(foo[rnd].name, 0.25f);
+				animation.CrossFade(anims[rnd].name, 0.25f);
 			}
 			else
 			{
-				if(animation[foo[rnd].name].wrapMode != WrapMode.Loop)
+				if(animation[anims[rnd].name].wrapMode != WrapMode.Loop)
 				{
-					currentAnimResetTimer = Time.fixedTime+animation[foo[rnd].name].length;
+					currentAnimResetTimer = Time.fixedTime+animation[anims[rnd].name].length;
 				}
 				
-				animation.Play(foo[rnd].name);
+				animation.Play(anims[rnd].name);
 			}
 		}
 	}
 
 	private bool IsCurrentAnimPlaying()
 	{
-		AnimationClip[] foo = new AnimationClip[0];
+		AnimationClip[] anims = new AnimationClip[0];
 		
 		switch(status)
 		{
 		case enumSimpleAIStatus.None:
-			foo = idleAnims;
+			anims = idleAnims;
 			break;
 		case enumSimpleAIStatus.Idle:
-			foo = idleAnims;
+			anims = idleAnims;
 			break;
 		case enumSimpleAIStatus.Walking:
-			foo = walkAnims;
+			anims = walkAnims;
 			break;
 		case enumSimpleAIStatus.Running:
-			foo = runAnims;
+			anims = runAnims;
 			break;
 		case enumSimpleAIStatus.Attacking:
-			foo = attackAnims;
+			anims = attackAnims;
 			break;
 		case enumSimpleAIStatus.Hit:
-			foo = hitAnims;
+			anims = hitAnims;
 			break;
 		case enumSimpleAIStatus.Dying:
-			foo = dieAnims;
+			anims = dieAnims;
 			break;
 		}
 
-		if (foo.Length == 0)
+		if (anims.Length == 0)
 		{
 			return false;
 		}
-		else if(foo.Length == 1&&foo[0])
+		else if(anims.Length == 1&&anims[0])
 		{
-			if(currentAnim == foo[0])
+			if(currentAnim == anims[0])
 			{
 				return true;
 			}
@@ -459,7 +459,7 @@ public class SimpleZombieAI : MonoBehaviour {
 			return false;
 		}
 
-		foreach(AnimationClip f in foo)
+		foreach(AnimationClip f in anims)
 		{
 			if(currentAnim == f)
 			{
@@ -480,9 +480,9 @@ public class SimpleZombieAI : MonoBehaviour {
 	}
 
 	private enumSimpleAIStatus previousStatus;
-	public void PauseAI(bool p)
+	public void PauseAI(bool pause)
 	{
-		if(p)
+		if(pause)
 		{
 			// Only the status before pausing is stored; resuming goes to Idle, not back to it,
 			// unless it was Dying.

@@ -268,7 +268,7 @@ public class Wave : MonoBehaviour
             if(spawnArea.renderer.isVisible) { continue; }
 
             // Spawned enemies check
-            bool noOtherEnemies = false;
+            bool otherEnemyNear = false;
             foreach(GameObject enemy in spawnedEnemies)
             {
                 if(enemy==null) { continue; }
@@ -277,10 +277,10 @@ public class Wave : MonoBehaviour
                 // An area with a live enemy closer than 1.5 units is treated as occupied.
                 if (distCheck < 1.5f)
                 {
-                    noOtherEnemies = true;
+                    otherEnemyNear = true;
                 }
             }
-            if(noOtherEnemies) { continue; }
+            if(otherEnemyNear) { continue; }
 
             viableSpawns.Add(spawnArea);
         }
@@ -294,7 +294,7 @@ public class Wave : MonoBehaviour
         for (int i = 0; i < viableSpawns.Count; i++ )
         {
             if (returnSpawns.Length <= i) { break; }
-            returnSpawns[i] = (GameObject) viableSpawns[i];
+            returnSpawns[i] = viableSpawns[i];
         }
 
         return returnSpawns;
